@@ -63,6 +63,12 @@ public class Main_game : MonoBehaviour {
     /// </summary>
     private int chanceOfPound = 18;
 
+    /// <summary>
+    /// Percent threshold for dropping an hourglass in place of a coin, compared with &lt;= against
+    /// Random.Range(0, 100) in the same way, so 14 gives a 15 in 100 chance.
+    /// </summary>
+    private int chanceOfHourGlass = 14;
+
     private int secondsSinceLastTimeWarning = 0;
     private bool timeWarningShown = false;
 
@@ -218,7 +224,7 @@ public class Main_game : MonoBehaviour {
         }
     }
 
-    // Drop a coin with a random wait in between
+    // Drop a coin, or now and then an hourglass, with a random wait in between
     IEnumerator ItemRepeatSpawner() {
 
         // This coroutine resumes once per frame via yield return null, so adding Time.deltaTime
@@ -226,7 +232,7 @@ public class Main_game : MonoBehaviour {
         timeSinceLastCoin += Time.deltaTime;
 
         // Zero means no wait has been chosen yet. A fresh wait of 1 to 6 seconds is picked after
-        // each coin.
+        // each dropped item.
         if (dropNextCoinIn == 0) {
             dropNextCoinIn = UnityEngine.Random.Range(minWaitBetweenItem, maxWaitBetweenItem);
         }
@@ -234,7 +240,13 @@ public class Main_game : MonoBehaviour {
         if (timeSinceLastCoin >= dropNextCoinIn) {
             dropNextCoinIn = 0;
             timeSinceLastCoin = 0;
-            SpawnCoin();
+            if (UnityEngine.Random.Range(0, 100) <= chanceOfHourGlass) {
+                GameObject hourGlassObject = Instantiate(hourGlassPrefab);
+                DropObject(hourGlassObject);
+                activeObjects.Add(hourGlassObject);
+            } else {
+                SpawnCoin();
+            }
 
             soundPlayerScript.Play_CashAppear();
         }
@@ -251,6 +263,10 @@ public class Main_game : MonoBehaviour {
 
         timeRemaining--;
         totalTime++;
+        // The warnings' counters are reset in FixedUpdate while their conditions hold, so they
+        // count the seconds since each condition last held.
+        secondsSinceLastMoneyWarning++;
+        secondsSinceLastTimeWarning++;
 
         UpdateTimerText();
 

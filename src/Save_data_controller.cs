@@ -14,7 +14,7 @@ public class Save_data_controller : MonoBehaviour {
     private int highScore = 0;
     private int gamesPlayed = 0;
     private int totalScore = 0;
-    // Sound is on until the player turns it off.
+    // Sound is on by default.
     private bool soundEffectsEnabled = true;
     private bool musicEnabled = true;
 

@@ -46,8 +46,9 @@ public class Scene_test : IDisposable {
 
     protected GameObject WaitFor(string tag, float seconds = 10) {
         for (float waited = 0; waited < seconds; waited += Engine.frameTime) {
-            if (OnScreen(tag).Count > 0) {
-                return OnScreen(tag)[0];
+            List<GameObject> found = OnScreen(tag);
+            if (found.Count > 0) {
+                return found[0];
             }
             Engine.Frame();
         }

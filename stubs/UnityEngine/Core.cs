@@ -14,7 +14,7 @@ namespace UnityEngine {
         /// references inside the copied tree point at the copies. The copy joins the scene.</summary>
         public static GameObject Instantiate(GameObject original) {
             var copies = new Dictionary<Object, Object>();
-            GameObject copy = original.CopyTree(copies, null);
+            GameObject copy = original.CopyTree(copies);
             foreach (Object made in copies.Values) {
                 for (Type type = made.GetType(); type != typeof(Object); type = type.BaseType) {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
@@ -76,7 +76,7 @@ namespace UnityEngine {
             return components.OfType<T>().Concat(transform.children.SelectMany(child => child.gameObject.GetComponentsInChildren<T>())).ToArray();
         }
 
-        internal GameObject CopyTree(Dictionary<Object, Object> copies, Transform parent) {
+        internal GameObject CopyTree(Dictionary<Object, Object> copies) {
             GameObject copy = new GameObject() { name = name, tag = tag, activeSelf = activeSelf };
             copies[this] = copy;
             foreach (Component component in components) {
@@ -86,8 +86,7 @@ namespace UnityEngine {
                 copies[component] = made;
             }
             copy.transform = (Transform)copies[transform];
-            copy.transform.parent = parent;
-            copy.transform.children = transform.children.Select(child => child.gameObject.CopyTree(copies, copy.transform).transform).ToList();
+            copy.transform.children = transform.children.Select(child => child.gameObject.CopyTree(copies).transform).ToList();
             Engine.Add(copy);
             return copy;
         }
@@ -120,11 +119,9 @@ namespace UnityEngine {
 
     public class Transform : Component {
         public Vector3 position;
-        public Transform parent;
         internal List<Transform> children = new List<Transform>();
 
         public void SetParent(Transform newParent) {
-            parent = newParent;
             newParent.children.Add(this);
         }
     }

@@ -213,6 +213,7 @@ public class Gameplay_menu_control : MonoBehaviour
 		
 		// save the screenshot to memory and activate the gameover screen
 		savedScreenshot = screenTexture.EncodeToPNG();
+		Destroy (screenTexture);
 		// Swaps the groups back straight after the capture so the share layout only appears in the
 		// saved image.
 		gameOverGroup.alpha = 1f;

@@ -299,6 +299,10 @@ public class Main_game : MonoBehaviour {
 
         yield return new WaitForSeconds(1);
 
+        if (gameOver) {
+            yield break;
+        }
+
         // GOLD RUSH....
 
         if (timeUntilNextGoldRush > 0) {
@@ -367,6 +371,10 @@ public class Main_game : MonoBehaviour {
 
         yield return new WaitForSeconds(1.8f);
         soundPlayerScript.StopJackpot();
+
+        if (gameOver) {
+            yield break;
+        }
 
         // Starting the coroutines before setting "playing" works because each reads the phase only
         // after its first wait.
@@ -444,6 +452,11 @@ public class Main_game : MonoBehaviour {
         }
 
         yield return new WaitForSeconds(0.7f);
+
+        if (gameOver) {
+            yield break;
+        }
+
         StartPlayingLogic();
         gamePhase = "playing";
     }

@@ -182,6 +182,56 @@ public class Main_game_tests : Scene_test {
         Assert.Single(frenzy.Select(bar => bar.GetComponentInChildren<TextMesh>().text).Distinct(), price => (price == "10p") || (price == "25p"));
     }
 
+    /// <summary>Buys the bar with all the money left; the round ends out of cash and stays over.</summary>
+    private void BuyWithTheLastMoney(GameObject bar) {
+        List<GameObject> before = Engine.SceneObjects();
+        SetField("myMoney", bar.GetComponent<Freddo_script>().price);
+        Tap(bar);
+        Assert.True(scene.mainGame.gameOver);
+        // The second that the timer was already waiting still ticks.
+        Engine.Run(1);
+        string hud = Hud();
+        Engine.Run(3);
+        Assert.Equal(hud, Hud());
+        Assert.DoesNotContain(Engine.SceneObjects(), obj => (obj.tag == "Freddo") && !before.Contains(obj));
+        Assert.Equal("Out of cash!", scene.menu.causeText.text);
+    }
+
+    [Fact]
+    public void RunningOutOfCashAsAFrenzyFallsDueEndsTheRound() {
+        StartRound();
+        while ((float)Field("timeUntilNextFrenzy") > 0) {
+            Engine.Frame();
+        }
+        BuyWithTheLastMoney(OnScreen("Freddo")[0]);
+    }
+
+    [Fact]
+    public void RunningOutOfCashInTheLastWaitOfAFrenzyEndsTheRound() {
+        StartRound();
+        Func<List<GameObject>> inColumns = () => Engine.SceneObjects().Where(obj => (obj.tag == "Freddo") && new[] { -1.8f, 0, 1.8f, -2f, -0.67f, 0.67f, 2f }.Contains(obj.transform.position.x)).ToList();
+        // Until all the frenzy's bars are up: three when one stands in the middle column, else four.
+        while ((inColumns().Count < 3) || ((inColumns().Count < 4) && !inColumns().Any(bar => bar.transform.position.x == 0))) {
+            Engine.Frame();
+        }
+        Engine.Run(0.3f);
+        BuyWithTheLastMoney(inColumns()[0]);
+    }
+
+    [Fact]
+    public void RunningOutOfCashInTheLastWaitOfAGoldRushEndsTheRound() {
+        StartRound();
+        while (!scene.soundPlayer.jackpotSource.isPlaying) {
+            Engine.Frame();
+        }
+        Engine.Run(2.7f);
+        // A bar still in the air from before the rush.
+        GameObject bar = UnityEngine.Object.Instantiate(scene.mainGame.freddoPrefab);
+        bar.transform.position = new Vector3(0, 0, 0);
+        bar.GetComponent<Freddo_script>().price = 0.5f;
+        BuyWithTheLastMoney(bar);
+    }
+
     [Fact]
     public void WarningsShowOnceAndAgainAfterMoreThanThreeSecondsAway() {
         StartRound();

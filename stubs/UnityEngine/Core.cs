@@ -30,9 +30,12 @@ namespace UnityEngine {
             return copy;
         }
 
-        /// <summary>Takes the object and its children out of the scene.</summary>
-        public static void Destroy(GameObject obj) {
-            Engine.Remove(obj);
+        /// <summary>Takes a GameObject and its children out of the scene; anything else is left to
+        /// the garbage collector.</summary>
+        public static void Destroy(Object obj) {
+            if (obj is GameObject gameObject) {
+                Engine.Remove(gameObject);
+            }
         }
     }
 

@@ -9,6 +9,13 @@ public class Main_game_tests : Scene_test {
 
     private static readonly string[] prices = { "10p", "17p", "25p", "29p", "33p", "38p", "50p", "£1" };
 
+    private static readonly float[] frenzyColumns = { -1.8f, 0, 1.8f, -2f, -0.67f, 0.67f, 2f };
+
+    /// <summary>The bars that stand in the frenzy's columns.</summary>
+    private List<GameObject> InFrenzyColumns() {
+        return Engine.SceneObjects().Where(obj => (obj.tag == "Freddo") && frenzyColumns.Contains(obj.transform.position.x)).ToList();
+    }
+
     private GameObject Popup() {
         return Engine.SceneObjects().Single(obj => obj.name == "Appearing text");
     }
@@ -170,15 +177,13 @@ public class Main_game_tests : Scene_test {
     [Fact]
     public void FrenzyFiresThreeOrFourBarsOfOnePriceInEvenColumns() {
         StartRound();
-        float[] columns = { -1.8f, 0, 1.8f, -2f, -0.67f, 0.67f, 2f };
-        Func<List<GameObject>> inColumns = () => Engine.SceneObjects().Where(obj => (obj.tag == "Freddo") && columns.Contains(obj.transform.position.x)).ToList();
-        while (inColumns().Count == 0) {
+        while (InFrenzyColumns().Count == 0) {
             Engine.Frame();
         }
         Engine.Run(1.5f);
-        List<GameObject> frenzy = inColumns();
+        List<GameObject> frenzy = InFrenzyColumns();
         List<float> xs = frenzy.Select(bar => bar.transform.position.x).OrderBy(x => x).ToList();
-        Assert.True(xs.SequenceEqual(columns.Take(3)) || xs.SequenceEqual(columns.Skip(3)));
+        Assert.True(xs.SequenceEqual(frenzyColumns.Take(3)) || xs.SequenceEqual(frenzyColumns.Skip(3)));
         Assert.Single(frenzy.Select(bar => bar.GetComponentInChildren<TextMesh>().text).Distinct(), price => (price == "10p") || (price == "25p"));
     }
 
@@ -209,13 +214,14 @@ public class Main_game_tests : Scene_test {
     [Fact]
     public void RunningOutOfCashInTheLastWaitOfAFrenzyEndsTheRound() {
         StartRound();
-        Func<List<GameObject>> inColumns = () => Engine.SceneObjects().Where(obj => (obj.tag == "Freddo") && new[] { -1.8f, 0, 1.8f, -2f, -0.67f, 0.67f, 2f }.Contains(obj.transform.position.x)).ToList();
         // Until all the frenzy's bars are up: three when one stands in the middle column, else four.
-        while ((inColumns().Count < 3) || ((inColumns().Count < 4) && !inColumns().Any(bar => bar.transform.position.x == 0))) {
+        List<GameObject> frenzy;
+        do {
             Engine.Frame();
-        }
+            frenzy = InFrenzyColumns();
+        } while ((frenzy.Count < 3) || ((frenzy.Count < 4) && !frenzy.Any(bar => bar.transform.position.x == 0)));
         Engine.Run(0.3f);
-        BuyWithTheLastMoney(inColumns()[0]);
+        BuyWithTheLastMoney(InFrenzyColumns()[0]);
     }
 
     [Fact]

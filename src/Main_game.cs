@@ -574,7 +574,6 @@ public class Main_game : MonoBehaviour {
     private void ShootFreddo() {
 
         Ray ray = mainCamera.ScreenPointToRay(Input.mousePosition);
-        RaycastHit2D[] hits2D = Physics2D.RaycastAll(ray.origin, ray.direction, Mathf.Infinity);
 
         // Changed because multiple raycasting was hiting it twice
         RaycastHit2D[] hitsToCheck = { Physics2D.Raycast(ray.origin, ray.direction, Mathf.Infinity) };

@@ -614,8 +614,7 @@ public class Main_game : MonoBehaviour {
 
                 // Zero counts as out of cash, so spending the last penny exactly ends the round.
                 if (myMoney <= 0) {
-                    String reason = "Out of cash!";
-                    GameOver(reason);
+                    GameOver("Out of cash!");
                 }
             } else if ((hit2D) && (hit2D.collider.tag == "Coin")) {
                 soundPlayerScript.Play_CashPop();
@@ -706,8 +705,7 @@ public class Main_game : MonoBehaviour {
 
     // Update the money UI
     private void UpdateMoneyText() {
-        String myMoneyString = '£' + myMoney.ToString("0.#0");
-        moneyText.text = myMoneyString;
+        moneyText.text = '£' + myMoney.ToString("0.#0");
     }
 
     // Update the freddoCount UI

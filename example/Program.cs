@@ -6,8 +6,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The start: builds the gameplay scene, then reads one command a line and does what Unity would do
-/// with it (frames, a tap, a button press), printing what the screen shows after each.
+/// Builds the gameplay scene, then reads one command a line and does what Unity would do with it
+/// (frames, a tap, a button press), printing what the screen shows after each.
 /// </summary>
 public static class Program {
 
